@@ -58,7 +58,7 @@ namespace CustomAction
 			try
 			{
 				Process p = new Process();
-				p.StartInfo.FileName = "\"" + sAssemblypath + "\"";
+				p.StartInfo.FileName = sAssemblypath;
 				// "-SetupR" registers for all users and "-Setup" for the current user only.
 				if (sAlluser == "1")
                 {
@@ -113,7 +113,7 @@ namespace CustomAction
 			{
 				Process p;
 				p = new Process();
-				p.StartInfo.FileName = "\"" + sAssemblypath + "\"";
+				p.StartInfo.FileName = sAssemblypath;
 				p.StartInfo.Arguments = "\"-Regclear\"";
 				// RunAs together with UseShellExecute asks for elevation before clearing the
 				// registration.
